@@ -1,0 +1,35 @@
+/// <summary>
+/// Regular kinds come in three variants each, from 0 to 20; bosses occupy 21 to 28.
+/// </summary>
+public enum EnemyType
+{
+	Zako0 = 0,
+	Zako1 = 1,
+	Zako2 = 2,
+	Ghost0 = 3,
+	Ghost1 = 4,
+	Ghost2 = 5,
+	Quick0 = 6,
+	Quick1 = 7,
+	Quick2 = 8,
+	Berserker0 = 9,
+	Berserker1 = 10,
+	Berserker2 = 11,
+	Wizard0 = 12,
+	Wizard1 = 13,
+	Wizard2 = 14,
+	Shooter0 = 15,
+	Shooter1 = 16,
+	Shooter2 = 17,
+	Canon0 = 18,
+	Canon1 = 19,
+	Canon2 = 20,
+	Boss0 = 21,
+	Boss1 = 22,
+	Boss2 = 23,
+	Boss3 = 24,
+	Boss4 = 25,
+	Boss5 = 26,
+	Boss6 = 27,
+	Boss6Evolved = 28,
+}

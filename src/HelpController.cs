@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class HelpController : MonoBehaviour
+{
+	void Awake ()
+	{
+		gameObject.SetActive (false);
+	}
+
+	public void OnPressCloseBtn()
+	{
+		Title.Instance.EnableUI ();
+		gameObject.SetActive (false);
+	}
+}
