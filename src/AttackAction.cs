@@ -1,5 +1,3 @@
-using MsgPack;
-using MsgPack.Serialization;
 
 /// <summary>
 /// One attack: the attacking unit, the target cell and the ability used; each starts null.

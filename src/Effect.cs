@@ -1,4 +1,4 @@
-public abstract class Effect
+public abstract class Effect : UnityEngine.Object
 {
 	/// <summary>
 	/// Subclasses return true once their effect has ended.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GK;
 
 public class ServiceManager : MonoBehaviour {
 
