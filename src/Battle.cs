@@ -419,9 +419,8 @@ public class Battle : MonoBehaviour {
 								} else if(attackActions.Count > 0){
 										var attack = attackActions[0];
 										var targetList = attack.ability.FindAllTargets(attack.attacker, attack.targetCell);
-										// An attacker at exactly 0 HP still passes this check.
 										if(attack.attacker != null
-												&& attack.attacker.HP >= 0
+												&& attack.attacker.HP > 0
 												&& targetList != null){
 												var damageList = new Dictionary<Unit, Damage>();
 												foreach(var target in targetList){

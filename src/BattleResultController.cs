@@ -28,8 +28,8 @@ public class BattleResultController : SceneController {
         // 星が改善されている場合は、それも設定
         if (arg.Success) {
             if (!GameData.Instance.stars.ContainsKey(arg.Stage.id)) {
-                // A value of 1 is only a placeholder for the first clear. It is immediately
-                // overwritten with StarCount below.
+                // A value of 1 is only a placeholder for the first clear. A success rates at
+                // least 1 star, so StarCount below replaces it.
                 GameData.Instance.stars.Add(arg.Stage.id, 1); // 0は未挑戦
 
                 // 初クリアの場合、失敗回数をアナリティクスへ記録する
@@ -43,8 +43,8 @@ public class BattleResultController : SceneController {
 	                GoogleAnalyticsV3.getInstance().LogEvent("Battle", "Success", "LevelAtStage" + arg.Stage.id, GameData.Instance.playerStatus.level);
                 }
             }
-            // The stored star count is always overwritten, even with a lower count than before.
-            GameData.Instance.stars[arg.Stage.id] 	= arg.StarCount;
+            // Only a better count replaces the stored one.
+            GameData.Instance.stars[arg.Stage.id] 	= Mathf.Max(GameData.Instance.stars[arg.Stage.id], arg.StarCount);
             SaveSocial();
         
         // ステージが失敗した場合は失敗歴だけをカウント

@@ -87,7 +87,7 @@ public class SwitchingWipe : MonoBehaviour
 		mStatus = Status.WipeOut;
 		panel.transform.localPosition = new Vector2 (mStartX, panel.transform.localPosition.y);
 		mCanvas.enabled = true;
-		iTween.MoveTo (gameObject, iTween.Hash ("x", mStartX - Width, "easetype", iTween.EaseType.linear, "time", 0.15f, "islocal", true, "oncomplete", "OnCompleteWipeOut","oncompletetarget", gameObject));
+		iTween.MoveTo (panel, iTween.Hash ("x", mStartX - Width, "easetype", iTween.EaseType.linear, "time", 0.15f, "islocal", true, "oncomplete", "OnCompleteWipeOut","oncompletetarget", gameObject));
 	}
 
 	void OnCompleteWipeOut()
