@@ -1,0 +1,4 @@
+// Stand-in for the Unity engine (UnityEngine): Canvas, only switched on and off.
+namespace UnityEngine {
+	public class Canvas : Behaviour { }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine (UnityEngine): Debug, one line per message to standard error.
+using System;
+
+namespace UnityEngine {
+	public static class Debug {
+		public static void Log(object message) { Console.Error.WriteLine(message); }
+		public static void LogError(object message) { Console.Error.WriteLine(message); }
+	}
+}

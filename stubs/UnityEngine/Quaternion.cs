@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine (UnityEngine): Quaternion, stored only (rotations are never composed).
+namespace UnityEngine {
+	public struct Quaternion {
+		public float x, y, z, w;
+
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+	}
+}

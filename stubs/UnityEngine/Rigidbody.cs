@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine (UnityEngine): Rigidbody. There is no physics step: the pushes are summed into
+// velocity and angularVelocity (mass 1, so every ForceMode adds the amount given).
+namespace UnityEngine {
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+	public class Rigidbody : Component {
+		public Vector3 velocity;
+		public Vector3 angularVelocity;
+
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
+		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += torque; }
+		// Local axes equal world axes because rotations are stored, not applied.
+		public void AddRelativeForce(Vector3 force, ForceMode mode) { velocity += force; }
+		public void AddRelativeTorque(Vector3 torque, ForceMode mode) { angularVelocity += torque; }
+	}
+}

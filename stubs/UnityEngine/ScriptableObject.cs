@@ -1,0 +1,6 @@
+// Stand-in for the Unity engine (UnityEngine): ScriptableObject, a data asset.
+namespace UnityEngine {
+	public class ScriptableObject : Object {
+		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
+	}
+}
