@@ -1101,6 +1101,7 @@ public class Battle : MonoBehaviour {
 				Point2[,] directions = new Point2[Constants.stageWidth, Constants.stageHeight];
 				for(int x = 0; x < colors.GetLength(0); x++){
 						for(int y = 0; y < colors.GetLength(1); y++){
+								directions[x, y] = new Point2(0, 0);
 								if(Cells[x, y].type == CellType.Floor){
 										colors[x, y] = Color.white;
 								} else {

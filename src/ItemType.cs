@@ -3,6 +3,7 @@
 /// </summary>
 public enum ItemType
 {
+	None = -1,
 	Key = 0,
 	Potion = 2,
 	CellMagic = 5,
