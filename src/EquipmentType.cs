@@ -1,0 +1,5 @@
+public enum EquipmentType
+{
+	Weapon = 0,
+	Shield = 1,
+}
