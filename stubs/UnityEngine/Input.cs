@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None, LeftArrow, RightArrow, UpArrow, DownArrow, Space, Z, X }
+	public enum KeyCode { None, LeftArrow, Z }
 
 	public struct Touch {
 		public TouchPhase phase;
@@ -21,7 +21,6 @@ namespace UnityEngine {
 
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 
 		public static void SetMouse(bool pressed, Vector3 position) {
