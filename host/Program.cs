@@ -22,7 +22,9 @@ public static class Program {
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		PlayerPrefs.FilePath = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "PlayerPrefs.json";
 		int seed;
-		UnityEngine.Random.InitState(int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out seed) ? seed : 1);
+		if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out seed)) {
+			UnityEngine.Random.InitState(seed);
+		}
 		Start(args);
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null && Run(line)) {
