@@ -11,10 +11,11 @@ public class DistanceMap<T> {
 	public Dictionary<T, List<T>> routes = new Dictionary<T, List<T>>();
 
 	/// <summary>
-	/// A copy the caller may edit, or null when node is unreachable.
+	/// A copy the caller may edit, or null when node is unreachable or the source itself: callers
+	/// step to route[1].
 	/// </summary>
 	public List<T> ComputeRouteTo(T node) {
 		List<T> route;
-		return routes.TryGetValue(node, out route) ? new List<T>(route) : null;
+		return routes.TryGetValue(node, out route) && route.Count > 1 ? new List<T>(route) : null;
 	}
 }

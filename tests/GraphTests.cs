@@ -82,7 +82,7 @@ public class GraphTests {
 		Assert.Null(map.ComputeRouteTo(new Point2(1, 1)));
 		Assert.Null(map.ComputeRouteTo(new Point2(1, 0)));
 		Assert.False(map.distanceMap.ContainsKey(new Point2(2, 1)));
-		Assert.Equal(Path(0, 0), map.ComputeRouteTo(new Point2(0, 0)));
+		Assert.Null(map.ComputeRouteTo(new Point2(0, 0)));
 	}
 
 	[Fact]
