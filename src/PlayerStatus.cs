@@ -31,11 +31,12 @@ public class PlayerStatus {
 	}
 
 	/// <summary>
-	/// 0 at the start of the level to 1 at the next; 1 at the highest level.
+	/// 0 at the start of the level to 1 at the next; 0 at the highest level, which has no next
+	/// (BattleResult counts a bar that ends at 1 as a level gained).
 	/// </summary>
 	public static float ExperienceToNextLevelProgress(int level, int experience) {
 		if (level >= Constants.maxLevel) {
-			return 1;
+			return 0;
 		}
 		int from = Constants.levelExperiences[level];
 		return Mathf.Clamp01((float)(experience - from) / (Constants.levelExperiences[level + 1] - from));

@@ -492,7 +492,8 @@ public class HostTests {
 		using var g = new Game("battle 35 99");
 		g.Do("wait 2");
 		Play(g);
-		Assert.Contains("screen: Ending", g.Do("wait 3", "tap OkButton", "wait 2"));
+		Assert.Contains("BattleResult/Level: 99\n", g.Do("wait 3"));
+		Assert.Contains("screen: Ending", g.Do("tap OkButton", "wait 2"));
 		Assert.Contains("screen: Title/Top", g.Do("tap SkipButton", "wait 1.2"));
 	}
 

@@ -63,7 +63,7 @@ public class ProgressTests {
 		status.TryLevelUp();
 		Assert.Equal(99, status.level);
 		Assert.Equal(0, status.ExperienceToNextLevel());
-		Assert.Equal(1f, status.ExperienceToNextLevelProgress());
+		Assert.Equal(0f, status.ExperienceToNextLevelProgress());
 	}
 
 	[Fact]
