@@ -8,19 +8,21 @@ public class AfterImage : MonoBehaviour {
 	private Color mEnd;
 	private float mLifeTime;
 	private float mElapsed;
+	private SpriteRenderer mRenderer;
 
 	public void Initialize(Color begin, Color end, float lifeTime) {
 		mBegin = begin;
 		mEnd = end;
 		mLifeTime = lifeTime;
 		mElapsed = 0;
-		GetComponent<SpriteRenderer>().color = begin;
+		mRenderer = GetComponent<SpriteRenderer>();
+		mRenderer.color = begin;
 	}
 
 	private void Update() {
 		mElapsed += Time.deltaTime;
 		float t = mLifeTime > 0 ? Mathf.Clamp01(mElapsed / mLifeTime) : 1;
-		GetComponent<SpriteRenderer>().color = new Color(
+		mRenderer.color = new Color(
 			mBegin.r + (mEnd.r - mBegin.r) * t,
 			mBegin.g + (mEnd.g - mBegin.g) * t,
 			mBegin.b + (mEnd.b - mBegin.b) * t,

@@ -35,13 +35,9 @@ public class ScrollViewWithArrows : MonoBehaviour {
 				items++;
 			}
 		}
+		// The grid fills columns of maxPerLine items, one column a page.
 		int n = grid.maxPerLine;
-		if (grid.arrangement == UIGrid.Arrangement.Vertical) {
-			mCount = n > 0 ? (items + n - 1) / n : 1;
-		} else {
-			mCount = n > 0 ? Math.Min(items, n) : items;
-		}
-		mCount = Math.Max(mCount, 1);
+		mCount = Math.Max(1, n > 0 ? (items + n - 1) / n : 1);
 		ShowArrows();
 	}
 
