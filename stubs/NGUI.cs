@@ -35,6 +35,7 @@ public class UISprite : UIWidget {
 public class UIAtlas : MonoBehaviour {
 }
 
+[Serializable]
 public class EventDelegate {
 	public MonoBehaviour target;
 	public string methodName;

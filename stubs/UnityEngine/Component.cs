@@ -19,7 +19,6 @@ namespace UnityEngine {
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
 		public T GetComponentInParent<T>() where T : Component {
 			for (Transform t = transform; t != null; t = t.parent) {

@@ -86,12 +86,8 @@ namespace UnityEngine {
 				if (c is MonoBehaviour && !c.destroyed) EngineLoop.Send(c, methodName, value);
 		}
 
-		// Active scene objects only; a name with '/' is a path from a root.
+		// Active scene objects only.
 		public static GameObject Find(string name) {
-			if (name.Contains("/")) {
-				Transform t = Transform.FindFromRoots(name.TrimStart('/'));
-				return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
-			}
 			foreach (GameObject go in EngineLoop.objects)
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;

@@ -50,13 +50,7 @@ namespace UnityEngine {
 
 		static Object Clone(Object original, Vector3? position, Quaternion rotation) {
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original is Component oc ? oc.gameObject : original as GameObject;
-			if (source == null) {
-				Object copy = (Object)original.MemberwiseClone();
-				EngineLoop.allObjects.Add(copy);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			GameObject root;
 			EngineLoop.suspend++;
@@ -117,7 +111,8 @@ namespace UnityEngine {
 				Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++) {
 					object e = CopyValue(a.GetValue(i), map, engine, depth);
-					if (e != Skip) copy.SetValue(e, i);
+					if (e == Skip) return Skip;
+					copy.SetValue(e, i);
 				}
 				return copy;
 			}
@@ -125,7 +120,8 @@ namespace UnityEngine {
 				var copy = (IList)Activator.CreateInstance(t);
 				foreach (object e in (IList)v) {
 					object c = CopyValue(e, map, engine, depth);
-					copy.Add(c == Skip ? null : c);
+					if (c == Skip) return Skip;
+					copy.Add(c);
 				}
 				return copy;
 			}

@@ -1,7 +1,7 @@
-// Stand-in for the Unity engine (UnityEngine): Rigidbody. There is no physics step: the pushes are summed into
-// velocity and angularVelocity (mass 1, so every ForceMode adds the amount given).
+// Stand-in for the Unity engine (UnityEngine): Rigidbody. There is no physics step: an impulse on mass 1 adds to
+// velocity or angularVelocity.
 namespace UnityEngine {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Impulse }
 
 	public class Rigidbody : Component {
 		public Vector3 velocity;
