@@ -20,7 +20,7 @@ static class Scene {
 		sprites = new Dictionary<string, Sprite>();
 		EngineLoop.BeginLoad();
 		var entity = Entities();
-		test = New<BattleTest>("playerLevel", 1, "weapon", entity.weapons[1], "shield", entity.shields[1], "potionCount", 3, "stage", entity.stages[1]);
+		test = New<BattleTest>("playerLevel", 1, "weapon", entity.weapons[1], "shield", entity.shields[1], "potionCount", 5, "stage", entity.stages[1]);
 		Resources.Register("BattleResource", MakeBattleResource());
 		Resources.Register("TitleResource", New<TitleResource>("stageSelectItemPrefab", MakeStageItem(), "equipmentItemPrefab", MakeEquipmentItem()));
 		Wipes();

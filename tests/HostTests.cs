@@ -463,17 +463,20 @@ public class HostTests {
 
 	[Fact]
 	public void Job23_ResultThenBackToTitle() {
-		using var g = new Game();
+		using var g = new Game("", Saved(experience: Constants.levelExperiences[2] - 1));
 		Menu(g);
 		g.Do("tap 005", "tap StageOkButton", "wait 2");
 		var s = Play(g);
 		Assert.Contains("BattleResult/StageName: Highway 1", s);
 		Assert.Contains("BattleResult/ResultBackground [Succeeded]", s);
-		Assert.Contains("analytics: Battle Success LevelAtStage1 1", s);
+		Assert.Contains("analytics: Battle Success LevelAtStage1 2", s);
 		int stars = Regex.Matches(s.Substring(s.LastIndexOf("screen:")), @"Stars/Star\d \[StarOn\]").Count;
 		Assert.InRange(stars, 1, 3);
 		Assert.Contains("social: leaderboard 0 " + stars, s);
 		s = g.Do("wait 3");
+		Assert.Contains("sfx: Levelup", s);
+		Assert.Contains("BattleResult/Level: 2\n", s);
+		Assert.Contains("BattleResult/HP: " + new PlayerStatus { level = 2 }.MaxHP + "\n", s);
 		Assert.True(float.Parse(Regex.Match(s, @"ExperienceBar (\S+)").Groups[1].Value) > 0);
 		Assert.Contains("sfx stop: Experience", s);
 		s = g.Do("tap OkButton", "wait 2");
@@ -503,8 +506,7 @@ public class HostTests {
 		var s = g.Do("wait 2");
 		Assert.Contains("BattleUI/Level: 7", s);
 		Assert.Contains("BattleUI/Floor: 1/4階", s);
-		Assert.Contains("BattleUI/Potions: 3", s);
-		Assert.Contains("player", s);
+		Assert.Contains("BattleUI/Potions: 5", s);
 	}
 
 	[Fact]
