@@ -422,6 +422,7 @@ public class HostTests {
 			var s = Play(g);
 			Assert.Contains("attack-up", s);
 			Assert.Contains("defense-up", s);
+			Assert.Contains("BattleUI/Potions: 6", s);
 		}
 	}
 
