@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -20,24 +19,24 @@ public static class ComponentsExample {
 		var left = Button(PadKey.Left, KeyCode.LeftArrow, -2);
 		var shot = Button(PadKey.Shot, KeyCode.Z, 2);
 		var pad = new GameObject("Pad").AddComponent<Pad>();
-		Set(pad, "camera", camera);
-		Set(pad, "buttons", new[] { left, shot });
+		Scene.Field(pad, "camera", camera);
+		Scene.Field(pad, "buttons", new[] { left, shot });
 
 		var window = new GameObject("MessageWindow").AddComponent<MessageWindow>();
 
 		var number = new GameObject("Number").AddComponent<UISpriteNumber>();
 		number.sprites = Sprites(number.transform, 3);
-		Set(number, "mAtlas", new GameObject("Atlas").AddComponent<UIAtlas>());
+		Scene.Field(number, "mAtlas", new GameObject("Atlas").AddComponent<UIAtlas>());
 		for (int i = 0; i < 10; i++) {
-			Set(number, "mSpriteName" + i, "digit" + i);
+			Scene.Field(number, "mSpriteName" + i, "digit" + i);
 		}
 		number.number = 42;
 
 		var array = new GameObject("Array").AddComponent<UISpriteArray>();
 		array.sprites = Sprites(array.transform, 4);
-		Set(array, "mActiveSpriteName", "star_on");
-		Set(array, "mInactiveSpriteName", "star_off");
-		Set(array, "actives", new List<bool> { false, false, false, false });
+		Scene.Field(array, "mActiveSpriteName", "star_on");
+		Scene.Field(array, "mInactiveSpriteName", "star_off");
+		Scene.Field(array, "actives", new List<bool> { false, false, false, false });
 		EngineLoop.EndLoad();
 
 		Vector3 onShot = camera.WorldToScreenPoint(shot.transform.position);
@@ -121,9 +120,5 @@ public static class ComponentsExample {
 	// Rounded, and without a minus sign on zero.
 	static string F(float value) {
 		return ((float)Math.Round(value, 3) + 0f).ToString(CultureInfo.InvariantCulture);
-	}
-
-	static void Set(object target, string field, object value) {
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

@@ -332,7 +332,7 @@ static class Scene {
 		return asset;
 	}
 
-	static void Field(object target, string name, object value) {
+	internal static void Field(object target, string name, object value) {
 		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		for (var t = target.GetType(); t != null; t = t.BaseType) {
 			var f = t.GetField(name, flags);
