@@ -8,7 +8,7 @@ using Xunit;
 /// The three mended slips, each through the game as the host starts it, in this process.
 /// </summary>
 public class SlipTests {
-	static void Begin(params string[] args) {
+	internal static void Begin(params string[] args) {
 		UnityEngine.PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 		UnityEngine.Random.InitState(1);
 		Program.Start(args);
