@@ -485,6 +485,8 @@ public class HostTests {
 		Assert.Contains("004/New [New]", s);
 		Assert.Equal(stars, Regex.Matches(s, @"005/Star\d \[StarOn\]").Count);
 		Assert.Equal(stars, (int)g.Save["stars"]["1"]);
+		// One achievement per five stages unlocked: the last stage cleared sends 0 to 5.
+		Assert.Contains("social: achievement 5 100", FinalRun());
 	}
 
 	[Fact]
