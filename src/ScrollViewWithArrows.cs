@@ -19,10 +19,13 @@ public class ScrollViewWithArrows : MonoBehaviour {
 	float mFrom;
 	float mTo;
 	float mElapsed = ScrollTime;
+	// Stays true until the Update after the one that writes the final offset, so that a reader's Update sees
+	// that offset whichever of the two runs first in a frame.
+	bool mScrolling;
 
 	public int Count { get { return mCount; } }
 	public int Current { get { return mCurrent; } }
-	public bool IsScrolling { get { return mElapsed < ScrollTime; } }
+	public bool IsScrolling { get { return mScrolling; } }
 
 	/// <summary>
 	/// Counts the pages (grid columns) that the grid's active items fill.
@@ -59,7 +62,8 @@ public class ScrollViewWithArrows : MonoBehaviour {
 	}
 
 	void Update() {
-		if (IsScrolling) {
+		mScrolling = mElapsed < ScrollTime;
+		if (mScrolling) {
 			mElapsed += Time.deltaTime;
 			SetOffset(mFrom + (mTo - mFrom) * Mathf.Clamp01(mElapsed / ScrollTime));
 		}

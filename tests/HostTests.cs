@@ -249,19 +249,21 @@ public class HostTests {
 
 	[Fact]
 	public void Job09_StageSelectPagesStarsAndNewMarks() {
-		var prefs = Saved(stars: "{\"5\":3}");
+		// Five pages to scroll on opening: the header of the last is drawn at the scroll's final offset.
+		var prefs = Saved(stars: "{\"5\":3,\"25\":3}");
 		using (var g = new Game("", prefs)) {
 			var s = Menu(g);
-			Assert.Contains("StageSelect/AreaHeader1 [AreaTown]", s);
-			Assert.DoesNotContain("AreaHeader0", s);
-			Assert.Contains("010/StageName: Town 1", s);
-			Assert.Contains("010/New [New]", s);
+			Assert.Contains("StageSelect/AreaHeader5 [AreaMountainPass]", s);
+			Assert.DoesNotContain("AreaHeader4", s);
+			Assert.Contains("030/StageName: MountainPass 1", s);
+			Assert.Contains("030/New [New]", s);
 			Assert.Contains("001/Star2 [StarOn]", s);
-			Assert.DoesNotContain("006/", s);
+			Assert.DoesNotContain("031/", s);
 			Assert.Matches("buttons: .*LeftArrow", s);
 			Assert.DoesNotMatch("buttons: .*RightArrow", s);
 			s = g.Do("tap LeftArrow", "wait 0.5");
-			Assert.Contains("StageSelect/AreaHeader0 [AreaHighway]", s);
+			Assert.Contains("StageSelect/AreaHeader4 [AreaSwamp]", s);
+			Assert.DoesNotContain("AreaHeader5", s);
 			Assert.Matches("buttons: .*RightArrow", s);
 		}
 		using (var g = new Game("", prefs)) {
