@@ -69,7 +69,7 @@ public class Battle : MonoBehaviour {
 		/// </summary>
 		int[,] landCellWeights;
 		/// <summary>
-		/// Flying units treat every cell as passable, including walls, so every entry is 1.
+		/// 1 where a flying unit may stand and 0 where it may not; flyers cross holes, not walls.
 		/// </summary>
 		int[,] airCellWeights;
 		/// <summary>
@@ -251,7 +251,7 @@ public class Battle : MonoBehaviour {
 								} else if (floor.cells [x, y] == CellType.Wall) {
 										// 壁
 										landCellWeights [x, y] = 0;
-										airCellWeights [x, y] = 1;
+										airCellWeights [x, y] = 0;
 								} else {
 										// 床
 										airCellWeights  [x, y] = 1;

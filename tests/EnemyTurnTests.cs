@@ -29,7 +29,7 @@ public class EnemyTurnTests {
 
 	[Fact]
 	public void EnemiesRouteByHowTheyMove() {
-		SlipTests.Begin("battle", "3", "1");
+		SlipTests.Begin("battle", "5", "1");
 		Program.Run("wait 2");
 		var battle = Battle.Instance;
 		var cells = battle.Cells.Cast<Cell>().ToList();
@@ -37,8 +37,10 @@ public class EnemyTurnTests {
 		var ghost = battle.CreateEnemy(EnemyType.Ghost0, free[0].Position);
 		var zako = battle.CreateEnemy(EnemyType.Zako0, free[1].Position);
 		var holes = cells.Where(c => c.type == CellType.Hole).Select(c => c.Position).ToList();
+		var walls = cells.Where(c => c.type == CellType.Wall).Select(c => c.Position).ToList();
 		var flying = battle.Create8DirectionsRouteGraphWithUnit(ghost).ComputeDistancesFrom(ghost.position.Center);
 		Assert.Contains(holes, flying.distanceMap.ContainsKey);
+		Assert.DoesNotContain(walls, flying.distanceMap.ContainsKey);
 		Assert.Contains(flying.routes.Values, r => Diagonal(r).Any(d => d));
 		Assert.True(zako.fourDirectionsMove);
 		var walking = battle.Create4DirectionsRouteGraphWithUnit(zako).ComputeDistancesFrom(zako.position.Center);
