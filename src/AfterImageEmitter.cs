@@ -48,11 +48,13 @@ public class AfterImageEmitter : MonoBehaviour {
             obj.transform.position = transform.position;
             obj.transform.rotation = transform.rotation;
             // Dividing by the new parent's world scale gives the copy the same world scale as this
-            // object. For example, world scale 2 under a parent scaled 0.5 gives local scale 4.
+            // object. For example, world scale 2 under a parent scaled 0.5 gives local scale 4. At the
+            // scene root the local scale is the world scale.
+            Vector3 parentScale = obj.transform.parent == null ? Vector3.one : obj.transform.parent.lossyScale;
             obj.transform.localScale = new Vector3 (
-                transform.lossyScale.x / obj.transform.parent.lossyScale.x,
-                transform.lossyScale.y / obj.transform.parent.lossyScale.y,
-                transform.lossyScale.z / obj.transform.parent.lossyScale.z
+                transform.lossyScale.x / parentScale.x,
+                transform.lossyScale.y / parentScale.y,
+                transform.lossyScale.z / parentScale.z
                 );
 
             SpriteRenderer r = obj.GetComponent<SpriteRenderer> ();

@@ -1,11 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using GameKit;
 using Xunit;
 
 /// <summary>
-/// The three mended slips, each through the game as the host starts it, in this process.
+/// The mended slips and finds, each through the game as the host starts it, in this process.
 /// </summary>
 public class SlipTests {
 	internal static void Begin(params string[] args) {
@@ -48,5 +49,19 @@ public class SlipTests {
 		Program.Run("tap ShopButton");
 		Program.Run("wait 1");
 		Assert.Equal(x, SwitchingWipe.Instance.transform.localPosition.x);
+	}
+
+	[Fact]
+	public void AfterImagesOfAnEnemyAtTheSceneRoot() {
+		Begin("battle", "4", "3");
+		Program.Run("wait 2");
+		var free = Battle.Instance.Cells.Cast<Cell>().First(c => c.type == CellType.Floor && Battle.Instance.FindUnitByPosition(new IntRect(c.Position.x, c.Position.y, 1, 1), null) == null);
+		var quick = Battle.Instance.CreateEnemy(EnemyType.Quick0, free.Position);
+		quick.transform.parent = null;
+		Program.Run("wait 0.2");
+		var sprite = quick.Renderer.GetComponent<UnityEngine.SpriteRenderer>().sprite;
+		var copies = UnityEngine.Object.FindObjectsOfType<AfterImage>().Where(a => a.transform.parent == null).ToList();
+		Assert.NotEmpty(copies);
+		Assert.All(copies, a => Assert.Equal(sprite, a.GetComponent<UnityEngine.SpriteRenderer>().sprite));
 	}
 }
