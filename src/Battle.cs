@@ -222,7 +222,7 @@ public class Battle : MonoBehaviour {
 										cellPrefab = Entity.Instance.areas [stage.area].cellPrefab;
 								} else if (y < floor.cells.GetLength (1) - 1 && floor.cells [x, y + 1] == CellType.Floor && area.wallTopPrefab != null) {
 										cellPrefab = area.wallTopPrefab;
-								} else if (y < floor.cells.GetLength (1) - 1 && floor.cells [x, y + 1] == CellType.Floor && area.wallBottomPrefab != null) {
+								} else if (y > 0 && floor.cells [x, y - 1] == CellType.Floor && area.wallBottomPrefab != null) {
 										cellPrefab = area.wallBottomPrefab;
 								} else {
 										cellPrefab = area.wallPrefab;
