@@ -40,7 +40,7 @@ public class UI2DSpriteArray : MonoBehaviour {
     /// <summary>
     /// 스프라이트 이미지를 갱신하는 메소드
     /// </summary>
-    void OnValidaion()
+    void OnValidate()
     {
         UpdateData();
     }

@@ -25,7 +25,7 @@ public class UISpriteArray : MonoBehaviour {
         UpdateData();
     }
 
-    void OnValidaion()
+    void OnValidate()
     {
         UpdateData();
     }
