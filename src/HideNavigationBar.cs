@@ -53,6 +53,10 @@ public class HideNavigationBar : MonoBehaviour {
                 AndroidJavaRunnable runOnUIThread = new AndroidJavaRunnable (Run);
 
                 currentActivity.Call ("runOnUiThread", runOnUIThread);
+
+                window.Dispose ();
+                currentActivity.Dispose ();
+                unityPlayer.Dispose ();
             }   
         }
     }
