@@ -18,7 +18,9 @@ public class DamageNumber : MonoBehaviour {
 	private GameObject missPrefab;
 
 	public void Set(int value, Color color, bool success) {
-		// Earlier digits are removed so a reused object never shows two numbers at once.
+		// Earlier digits, and those still waiting to appear, are removed so a reused object never
+		// shows two numbers at once.
+		StopAllCoroutines();
 		DestroySprites();
 		
 		if(success) {
