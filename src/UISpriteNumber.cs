@@ -66,10 +66,9 @@ public class UISpriteNumber : MonoBehaviour {
 
     void Update()
     {
-        if(mToTime > 0)
+        if(mToTime > 0 || mSkipTween)
         {
-            // The skip flag stays set when no tween is running, so the next tween ends on its
-            // first frame.
+            // A skipped tween, or one of no time, ends on this frame.
             if (mSkipTween)
             {
                 number = mToValue;
@@ -144,12 +143,17 @@ public class UISpriteNumber : MonoBehaviour {
         mToValue = toValue;
         mToTime = time;
         mOnFinishedToValue = callback;
+        mSkipTween = time <= 0;
         // Units per second from the current number: 0 to 100 over 2s gives 50.
         mToDeltaValue = (mToValue - number) / mToTime;
     }
 
     public void SkipTween()
     {
-        mSkipTween = true;
+        // Only a running tween is skipped, so a late skip does not end the next one at once.
+        if (mToTime > 0)
+        {
+            mSkipTween = true;
+        }
     }
 }
