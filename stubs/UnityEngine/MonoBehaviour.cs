@@ -16,7 +16,7 @@ namespace UnityEngine {
 			c.Resume();
 			return c;
 		}
-		public void StopAllCoroutines() { EngineLoop.coroutines.ForEach(c => c.done |= ReferenceEquals(c.owner, this)); }
+		public void StopAllCoroutines() { foreach (Coroutine c in EngineLoop.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true; }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) {
