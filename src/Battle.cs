@@ -867,12 +867,12 @@ public class Battle : MonoBehaviour {
 		public Unit FindUnitByPosition(IntRect pos, Unit ignoreUnit){
 				// Any overlap counts, so this also handles units larger than one cell. The ignored
 				// unit is skipped so a unit never blocks itself.
-				if(ignoreUnit != player && ((IntRect)player.position).Overlaps(pos)){
+				if(ignoreUnit != player && player.position.Overlaps(pos)){
 						return player;
 				}
 				
 				foreach(var enemy in enemies){
-						if(ignoreUnit != enemy && ((IntRect)enemy.position).Overlaps(pos)){
+						if(ignoreUnit != enemy && enemy.position.Overlaps(pos)){
 								return enemy;
 						}
 				}

@@ -68,13 +68,13 @@ public class BattleWipe : MonoBehaviour {
 	
 	private void ChangeSortingOrder(bool frontFrame) {
 		if (frontFrame) {
-            ((Renderer)frame).sortingOrder 	= 10;
-            ((Renderer)board).sortingOrder 	= 11;
-            ((Renderer)number).sortingOrder 	= 12;
+            frame.sortingOrder 	= 10;
+            board.sortingOrder 	= 11;
+            number.sortingOrder 	= 12;
         } else {
-            ((Renderer)frame).sortingOrder 	= -2;
-            ((Renderer)board).sortingOrder 	= -1;
-            ((Renderer)number).sortingOrder	= 0;
+            frame.sortingOrder 	= -2;
+            board.sortingOrder 	= -1;
+            number.sortingOrder	= 0;
         }
 	}
 	
