@@ -5,16 +5,11 @@ public class SingletonGameObject<T> : MonoBehaviour where T : MonoBehaviour
 {
 	private static T instance;
 
-	public SingletonGameObject()
-	{
-	}
-
 	public static T SharedInstance
 	{
 		get
 		{
-			T t = SingletonGameObject<T>.getInstance();
-			return t;
+			return getInstance();
 		}
 	}
 
@@ -22,16 +17,16 @@ public class SingletonGameObject<T> : MonoBehaviour where T : MonoBehaviour
 	{
 		// Unity's == treats a destroyed component as null, so a destroyed instance is searched for
 		// or recreated.
-		if (SingletonGameObject<T>.instance == null)
+		if (instance == null)
 		{
-			SingletonGameObject<T>.instance = UnityEngine.Object.FindObjectOfType<T>();
+			instance = UnityEngine.Object.FindObjectOfType<T>();
 		}
-		if (SingletonGameObject<T>.instance == null)
+		if (instance == null)
 		{
 			// None exists in the scene, so a new holder named after T is made.
 			GameObject gameObject = new GameObject(typeof(T).Name);
-			SingletonGameObject<T>.instance = gameObject.AddComponent<T>();
+			instance = gameObject.AddComponent<T>();
 		}
-		return SingletonGameObject<T>.instance;
+		return instance;
 	}
 }
