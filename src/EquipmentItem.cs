@@ -60,9 +60,9 @@ public class EquipmentItem : MonoBehaviour {
 		else{
 			// Example: 12 stars against a requirement of 20 shows "20必要（あと8）" and switches to the
 			// invalid look.
-			int mStarCnt = GameData.Instance.ComputeTotalStarCount();
-			if( mStarCnt < equipment.starCount ){
-				SetStarShort( mStarCnt );
+			int starCnt = GameData.Instance.ComputeTotalStarCount();
+			if( starCnt < equipment.starCount ){
+				SetStarShort( starCnt );
 			}
 		}
 	}
@@ -86,9 +86,9 @@ public class EquipmentItem : MonoBehaviour {
 		equipped.SetActive( currentEquip );
 	}
 
-	void SetStarShort( int mStarCnt ){
+	void SetStarShort( int starCnt ){
 		remainingStar.text = string.Format( "{0}必要（あと{1}）", 
-			Equipment.starCount, Equipment.starCount - mStarCnt );
+			Equipment.starCount, Equipment.starCount - starCnt );
 		valid.SetActive( false );
 		invalid.SetActive( true );
 		mSprite.Show( SpriteInvalid );

@@ -19,8 +19,8 @@ public class TitleWipe : MonoBehaviour {
 	//<param name='onFinishedWipeIn'>Wipe-In後の何らかの処理を記載する場合は引数に突っ込むとそれがWipe-In後に実行される</param>
 	public static void WipeIn(OnFinishedWipeIn onFinishedWipeIn = null) {
 		if (Instance == null) {
-            var prefab = (GameObject)Instantiate(Resources.Load<GameObject>("Wipe/TitleWipe"));
-            Instance = prefab.GetComponent<TitleWipe>();
+            var obj = (GameObject)Instantiate(Resources.Load<GameObject>("Wipe/TitleWipe"));
+            Instance = obj.GetComponent<TitleWipe>();
 		}
 
 		// Only one callback is kept. A new WipeIn replaces any earlier pending one.
