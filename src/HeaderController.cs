@@ -14,8 +14,8 @@ public class HeaderController : MonoBehaviour {
 		levelLabel.text = GameData.Instance.playerStatus.level.ToString();
 		moneyLabel.text = GameData.Instance.money.ToString();
 
-		// A stamina value of 5 is treated as full, so the timer shows 0:00 instead of a countdown.
-		if(GameData.Instance.stamina.Value == 5) {
+		// Full stamina shows 0:00 instead of a countdown.
+		if(GameData.Instance.stamina.Value == Stamina.max) {
 			staminaChargeLabel.text = "0:00";
 		} else {
 			int remainingSeconds = GameData.Instance.stamina.WillChargeAfter();

@@ -91,9 +91,9 @@ namespace JALTATOR {
             if(renderers == null) {
                 // Sized 6 by 7 to match the battle grid, with one overlay per cell placed at its
                 // stage position.
-                renderers = new SpriteRenderer[6, 7];
-                for(int x = 0; x < 6; x++) {
-                    for(int y = 0; y < 7; y++) {
+                renderers = new SpriteRenderer[Constants.stageWidth, Constants.stageHeight];
+                for(int x = 0; x < Constants.stageWidth; x++) {
+                    for(int y = 0; y < Constants.stageHeight; y++) {
                         GameObject obj = BattleResource.Instance.CreateCellOverlay();
                         obj.transform.parent = this.transform;
                         obj.transform.position = StageUtil.CellPosition(x, y);
