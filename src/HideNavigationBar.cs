@@ -30,7 +30,7 @@ public class HideNavigationBar : MonoBehaviour {
     /// <summary>
     /// Focus changes can bring the bar back, so it is hidden again on every focus event.
     /// </summary>
-    private void OnApplicationFocus (bool o) {
+    private void OnApplicationFocus (bool hasFocus) {
         Execute ();
     }
 
